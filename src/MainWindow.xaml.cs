@@ -157,6 +157,7 @@ namespace CPU_Meter
         private void Winow1_Loaded(object sender, RoutedEventArgs e)
         {
             this._AlwaysOnTop = Properties.Settings.Default.AlwaysOnTop;
+            this.AlwaysTopMenu.IsChecked = this._AlwaysOnTop;
             this.menu_showdrivestatus.IsChecked = Properties.Settings.Default.rdrm;
             this.RunDriveMeter = Properties.Settings.Default.rdrm;
             this.DrivesUseMeter_VisibilityChanged(this.RunDriveMeter);
