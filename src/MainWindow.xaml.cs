@@ -34,6 +34,8 @@ namespace CPU_Meter
             {
                 MessageBox.Show("CPU_Meter is already running.", "Alert", MessageBoxButton.OK, MessageBoxImage.Hand);
                 this.Close();
+                // Close alone lets the copy step run and the closed window then fails to show.
+                Environment.Exit(0);
             }
             String fname = System.Windows.Forms.Application.ExecutablePath;
             String currentDir = System.Windows.Forms.Application.StartupPath;
