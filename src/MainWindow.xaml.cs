@@ -170,14 +170,11 @@ namespace CPU_Meter
             // saved yet.
             if (l.X < 0 || l.Y < 0)
             {
-                l.X = (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.X - this.Width - 10);
+                l.X = (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width - this.Width - 10);
                 l.Y = (int)this.Height/2;
             }
-            else
-            {
-                this.Left = l.X;
-                this.Top = l.Y;
-            }
+            this.Left = l.X;
+            this.Top = l.Y;
             // Loaded can fire more than once, so this guard keeps a single timer.
             if (timer == null)
             {
