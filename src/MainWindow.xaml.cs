@@ -227,7 +227,11 @@ namespace CPU_Meter
             rt_cpuUsage.Angle = -119+ cpuUse*2.2;
             // Topmost is set again on every tick to keep the saved choice.
             this.Topmost = this._AlwaysOnTop;
-            this.cpuuse_TextBloxk1.Text = Convert.ToInt32(cpuUse).ToString();
+            // After failures on consecutive reads the error text stays in place of the number.
+            if (this.once_errorOccured == 0)
+            {
+                this.cpuuse_TextBloxk1.Text = Convert.ToInt32(cpuUse).ToString();
+            }
         }
         private void DrivesUseMeter_VisibilityChanged(Boolean Visible)
         {
