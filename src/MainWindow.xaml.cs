@@ -20,7 +20,7 @@ namespace CPU_Meter
         int once_errorOccured = 0;
         System.Windows.Threading.DispatcherTimer timer = null;
         PerformanceCounter cpuCounter = new PerformanceCounter();
-        int w = 3,d=6;
+        int ramTick = 3,driveTick=6;
         bool RunDriveMeter = false;
         /// <summary>
         /// Runs before InitializeComponent, so it must not touch any named element from the XAML.
@@ -188,12 +188,12 @@ namespace CPU_Meter
         {          
             float cpuUse = CPUUsage();
             //ram use
-            this.w++;
-            // w starts at 3, so the first tick updates RAM; after that it updates every third
+            this.ramTick++;
+            // ramTick starts at 3, so the first tick updates RAM; after that it updates every third
             // tick, about every 3.6 s.
-            if (this.w > 2)
+            if (this.ramTick > 2)
             {
-                this.w = 0;
+                this.ramTick = 0;
                 float ram = Ram_Use_percent();
                 // The needle sweeps 220 degrees: 0% sits at -108, and 50% gives -108 + 110 = 2.
                 ramuse_key.Angle = -108+ram * 2.2;
@@ -202,13 +202,13 @@ namespace CPU_Meter
             //drive use
             if (this.RunDriveMeter)
             {
-                this.d++;
-                // d starts at 6, so the first tick reads the drives; after that every sixth tick,
+                this.driveTick++;
+                // driveTick starts at 6, so the first tick reads the drives; after that every sixth tick,
                 // about every 7.2 s, since drive queries are slower.
-                if (this.d > 5)
+                if (this.driveTick > 5)
                 {
                     this.DrivesUseMeter_VisibilityChanged(true);
-                    this.d = 0;
+                    this.driveTick = 0;
                     int drives = DriveUse();
                     this.rt_KeyDrive.Angle = -58.098 + (drives * 2.2);
                     this.driveuse_TextBlock.Text = drives.ToString();
@@ -219,9 +219,9 @@ namespace CPU_Meter
                 this.DrivesUseMeter_VisibilityChanged(false);
                 this.rt_KeyDrive.Angle = -58;
                 this.driveuse_TextBlock.Text = "-";
-                // Setting d to 5 makes the drives refresh on the first tick after the gauge is
+                // Setting driveTick to 5 makes the drives refresh on the first tick after the gauge is
                 // turned back on.
-                this.d = 5;
+                this.driveTick = 5;
             }
             //cpu use
             rt_cpuUsage.Angle = -119+ cpuUse*2.2;
