@@ -29,8 +29,7 @@ namespace CPU_Meter
         {
             // The process name is taken from the running executable's file name, so only a copy
             // started under this same name counts as another instance.
-            bool result = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(System.Reflection.Assembly.GetEntryAssembly().Location)).Count() <= 1;
-            if(!result)
+            if(Process.GetProcessesByName(Path.GetFileNameWithoutExtension(System.Reflection.Assembly.GetEntryAssembly().Location)).Count() > 1)
             {
                 MessageBox.Show("CPU_Meter is already running.", "Alert", MessageBoxButton.OK, MessageBoxImage.Hand);
                 this.Close();
@@ -48,24 +47,20 @@ namespace CPU_Meter
                     + @"\Microsoft\Windows\Start Menu\Programs\Startup\CPU_Meter.lnk";
             // The copy step is skipped only when the program already runs from its per-user
             // folder.
-            result = currentDir.Equals(mydir+@"\CPU_Meter");
-            if (!result)
+            if (!currentDir.Equals(mydir+@"\CPU_Meter"))
             {
-                result = System.IO.Directory.Exists(mydir);
-                if (!result)
+                if (!System.IO.Directory.Exists(mydir))
                 {
                     Directory.CreateDirectory(mydir);
                 }
-                result = System.IO.Directory.Exists(mydir + @"\CPU_Meter");
-                if (!result)
+                if (!System.IO.Directory.Exists(mydir + @"\CPU_Meter"))
                 {
                     Directory.CreateDirectory(mydir + @"\CPU_Meter");
                 }
                 String newFProgram = mydir + @"\CPU_Meter\" + exeName;
-                result = System.IO.File.Exists(newFProgram);
                 // The existing copy is never overwritten, and the startup shortcut is turned on
                 // only by the first copy.
-                if (!result)
+                if (!System.IO.File.Exists(newFProgram))
                 {
                     System.IO.File.WriteAllBytes(newFProgram, File.ReadAllBytes(fname));
                     this.RunOnStartUp = true;
