@@ -310,7 +310,7 @@ namespace CPU_Meter
         {
             // This is whole-megabyte integer math, so the result is rounded down: 6144 MB used of
             // 16384 MB gives 614400 / 16384 = 37.
-            return (Convert.ToUInt64((this.ramUsing() / 1024) / 1024) * 100) / (this.ramTotal() / 1024 / 1024);
+            return (this.ramUsing() / 1024 / 1024 * 100) / (this.ramTotal() / 1024 / 1024);
         }
         // Keep mainwindow when it was minimized (for helping the os titlebar
         private void Window_StateChanged(object sender, EventArgs e)
